@@ -1,5 +1,4 @@
 using UnityEngine;
-using VelviBex.DataManager;
 using System;
 
 using VelviBex;

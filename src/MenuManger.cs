@@ -2,7 +2,6 @@ using UnityEngine;
 using VelviBex;
 using UnityEngine.UI;
 using DG.Tweening;
-using VelviBex.DataManager;
 
 public class MenuManger : MonoBehaviour {
 

@@ -76,13 +76,13 @@ public class TaskPanel : PanelBase
             }
 
             var itemData = itemsData[i];
-            // Only diamond rewards change anything when claimed. Other reward types do nothing.
+            // Only gold rewards change anything when claimed. Other reward types do nothing.
             itemInstance.loadData(MenuGlobal.GainRewardState.GRS_UnGain, itemData, () =>
             {
                 var type = itemData.rewardType;
                 switch (type)
                 {
-                    case MenuGlobal.GainRewardType.GRT_Diamond:
+                    case MenuGlobal.GainRewardType.GRT_Gold:
                         {
                             G.player.gold += itemData.rewardNum;
                             G.updateGoldUI();

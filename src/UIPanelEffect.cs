@@ -260,7 +260,7 @@ public class UIPanelEffect : MonoBehaviour
     /// Opening always slides from the left side and closing toward the right, so the zoom, fade,
     /// up, down and random cases here are never taken.
     /// </summary>
-    public void SlideEffect(bool isIn, Vector2 position, bool useStuckPosition)
+    public void SlideEffect(bool isIn, Vector2 position, bool useStuckPosition = false)
     {
         KillAllTweener();
         PanelEffectType slideType = isIn ? PanelEffectType.slide_left : PanelEffectType.slide_right;

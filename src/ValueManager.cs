@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using UnityEngine.Serialization;
 
 public class ValueManager : MonoBehaviour
 {
@@ -64,13 +62,10 @@ public class ValueManager : MonoBehaviour
 
     public int MAX_LEVEL = 5;
     public static bool firstOpen = true;
-    /// <summary>
-    /// Color takes components from 0 to 1, so these values above 1 are used as given.
-    /// </summary>
     public Color[] GameBGColor =
     {
-        new Color(127, 239, 178),
-        new Color(254, 180, 205)
+        new Color(127 / 255f, 239 / 255f, 178 / 255f),
+        new Color(254 / 255f, 180 / 255f, 205 / 255f)
     };
 
     public Color[] ElementColor =

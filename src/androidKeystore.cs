@@ -1,6 +1,5 @@
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// 加密工具类
