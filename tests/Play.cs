@@ -37,6 +37,7 @@ static class Play
             single.GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
         ((List<PanelBase>)typeof(PanelManger).GetField("m_PanelIsShown", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        TaskPanel.dictTasksOfLevel = TaskPanel.dictTasksOfSign = null;
         SDKManager.watchFullVideoAfterRewardVideo.Clear();
         SDKManager.watchFullVideoInvoke.Clear();
         SDKManager.watchFullVideoStartLevel.Clear();
