@@ -75,8 +75,9 @@ public static class Commands
     /// <summary>The ball meets the first active object named name with an enabled Collider2D.</summary>
     static void hit(string name)
     {
-        var target = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.name == name && c.enabled);
-        var ball = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.name == "ball");
+        var colliders = Object.FindObjectsOfType<Collider2D>();
+        var target = colliders.FirstOrDefault(c => c.name == name && c.enabled);
+        var ball = colliders.FirstOrDefault(c => c.name == "ball");
         if (target == null || ball == null)
         {
             Console.WriteLine("nothing to hit: " + name);

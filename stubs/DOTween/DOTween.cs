@@ -48,6 +48,9 @@ namespace DG.Tweening
         internal virtual void restart() => m_Elapsed = m_Delay;
 
         internal virtual bool targetDestroyed => m_Target is UnityEngine.Object o && !o;
+
+        /// <summary>This frame's step: unscaled after SetUpdate(true), else scaled.</summary>
+        internal float frameDelta => m_Unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
     }
 
     public sealed class Tweener : Tween
@@ -94,7 +97,7 @@ namespace DG.Tweening
         /// <summary>Plays its tweens in turn, each on the frames after the one before it ended.</summary>
         internal override bool play(float time)
         {
-            while (m_Current < m_Tweens.Count && m_Tweens[m_Current].advance(m_Unscaled ? Time.unscaledDeltaTime : Time.deltaTime)) m_Current++;
+            while (m_Current < m_Tweens.Count && m_Tweens[m_Current].advance(frameDelta)) m_Current++;
             return m_Current >= m_Tweens.Count;
         }
 
@@ -137,7 +140,7 @@ namespace DG.Tweening
                 foreach (var t in s_Tweens.ToArray())
                 {
                     if (!s_Tweens.Contains(t)) continue;
-                    if (t.targetDestroyed || t.advance(t.m_Unscaled ? Time.unscaledDeltaTime : Time.deltaTime)) s_Tweens.Remove(t);
+                    if (t.targetDestroyed || t.advance(t.frameDelta)) s_Tweens.Remove(t);
                 }
             }
         }

@@ -93,7 +93,7 @@ namespace UnityEngine
             {
                 copy = copyTree(source, map);
                 copy.name = source.name + "(Clone)";
-                foreach (var pair in map.ToArray())
+                foreach (var pair in map)
                 {
                     if (pair.Key is Component) copyFields(pair.Key, pair.Value, map);
                 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale { get; set; } = 1;
-        public static float unscaledDeltaTime { get; internal set; } = 1 / 60f;
+        public static float unscaledDeltaTime => 1 / 60f;
         public static float deltaTime => unscaledDeltaTime * timeScale;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         /// <summary>Scaled time since the start, for invokes and coroutines.</summary>
@@ -31,12 +31,12 @@ namespace UnityEngine
     public static class Input
     {
         internal static Touch[] s_Touches = new Touch[0];
-        static Vector2 s_Mouse;
+        internal static Vector2 s_Mouse;
 
         public static int touchCount => s_Touches.Length;
         public static Touch[] touches => s_Touches;
         /// <summary>Follows the first touch, as Unity simulates the mouse from touches.</summary>
-        public static Vector3 mousePosition => s_Touches.Length > 0 ? s_Mouse = s_Touches[0].position : s_Mouse;
+        public static Vector3 mousePosition => s_Mouse;
     }
 
     public static class Application

@@ -29,7 +29,11 @@ namespace UnityEngine
 
         public static void RegisterAsset(string path, Object asset) => s_Assets[path] = asset;
 
-        public static void SetTouches(params Touch[] touches) => Input.s_Touches = touches;
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.s_Touches = touches;
+            if (touches.Length > 0) Input.s_Mouse = touches[0].position;
+        }
 
         /// <summary>
         /// One frame of 1/60 s: Start for new behaviours, Update, due invokes and coroutines, then
@@ -38,7 +42,6 @@ namespace UnityEngine
         public static void RunFrame()
         {
             s_Frame++;
-            Time.unscaledDeltaTime = 1 / 60f;
             Time.time += Time.deltaTime;
             foreach (var b in Behaviour.s_Live.ToArray())
             {
