@@ -193,15 +193,16 @@ public class FullScreenVideoAd : Singeton<FullScreenVideoAd>, IFunctionDispatche
             detials.Add(new EventVerificationDetail("rit_id", "<ANDROID_FULL_AD_ID>", true));
             detials.Add(new EventVerificationDetail("ad_position", ad_position, true));
             detials.Add(new EventVerificationDetail("ad_position_type", ad_position_type, true));
-            // showType holds the reason set by the error or skip callback, or no-fill from the
-            // checks below; if nothing set it, a stale value from an earlier show is reported.
+            // showType holds the reason set by the error or skip callback, no-fill from the
+            // checks below, or the fail that each show starts with.
             detials.Add(new EventVerificationDetail("result", showType.ToString(), true));
             GameEventVerification.Instance.OnEvent("ohayoo_game_show_end", detials);
             GameEventVerification.Instance.OnEvent("ohayoo_game_full_show_end", detials);
             
             VelviBex.AudioManager.pauseMusic = false;
             
-            lastWatchTime = DateTime.Now;
+            // No ad was shown on a no-fill, so the cooldown does not restart.
+            if (showType != AdsShowType.没填充) lastWatchTime = DateTime.Now;
             onFail?.Invoke();
         };
         UnityAction onNoAds = () =>
@@ -234,6 +235,7 @@ public class FullScreenVideoAd : Singeton<FullScreenVideoAd>, IFunctionDispatche
         // Cleared before each show; only the video-complete callback sets it, and the close
         // callback reads it to pick success or fail.
         isSuccess = false;
+        showType = AdsShowType.失败;
         
         List<EventVerificationDetail> detials = new List<EventVerificationDetail>();
         detials.Add(new EventVerificationDetail("ad_type", ad_type,true));
@@ -329,9 +331,10 @@ public class FullScreenVideoAd : Singeton<FullScreenVideoAd>, IFunctionDispatche
             {
                 isLoadingAd = false;
                 SDKManager.SDKLog("全屏视频广告加载成功");
-                // The ad is stored on load, but the interaction listeners are registered only once
-                // it is cached.
+                // The ad is stored and its interaction listeners registered on load, so a show
+                // before the cache still reports its close.
                 _mediationFullScreenVideoAd = fullscreenVideoAd;
+                RegisterFullScreenVideoAdInteractionListener();
                 
                 //为了过审处理：留存
                 List<EventVerificationDetail> detials = new List<EventVerificationDetail>();

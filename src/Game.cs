@@ -158,7 +158,11 @@ public class Game : MonoBehaviour
     public void refresh(){
         int childCountBefore = containerLayer.transform.childCount;
         long current = G.GetTimeStamp(false);
+        // The targets stay, so their count is kept, and the reset ball is launched again.
+        int remainColliderEle = _gameRemainColliderEle;
         clearData(false);
+        _gameRemainColliderEle = remainColliderEle;
+        m_Ball.play();
         Debug.Log("refresh"+containerLayer.transform.childCount+"  total:"+(G.GetTimeStamp(false)-current)+"              curTime:"+current);
 		UI_TIP.Show("重新开始",1.5f);
     }

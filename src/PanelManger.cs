@@ -68,10 +68,11 @@ public class PanelManger : MonoBehaviour
         {
             if (show)
             {
-                // Fading in only starts when the cover was inactive; otherwise it is only
-                // re-ordered.
-                if (!m_CoverImage.gameObject.activeInHierarchy)
+                // Fading in starts when the cover was inactive or not fully shown (a fade-out
+                // still running is stopped); otherwise it is only re-ordered.
+                if (!m_CoverImage.gameObject.activeInHierarchy || m_CoverImage.color.a < 1)
                 {
+                    m_CoverImage.DOKill();
                     m_CoverImage.gameObject.SetActive(true);
                     m_CoverImage.DOFade(1, m_CoverMotionTime);
                 }

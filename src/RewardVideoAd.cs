@@ -90,8 +90,8 @@ public class RewardVideoAd : FenvaDex.Union.Singeton<RewardVideoAd>, FenvaDex.Un
             detials.Add(new EventVerificationDetail("rit_id", "REWARD_VIDEO_VERTICAL_AD_ID", true));
             detials.Add(new EventVerificationDetail("ad_position", ad_position, true));
             detials.Add(new EventVerificationDetail("ad_position_type", ad_position_type, true));
-            // showType holds whatever the last no-fill, error or skip path set. If none of them
-            // ran during this show, it keeps an older value.
+            // showType holds what the no-fill, error or skip path set, or the fail that each show
+            // starts with.
             detials.Add(new EventVerificationDetail("result", showType.ToString(), true));
             GameEventVerification.Instance.OnEvent("ohayoo_game_show_end", detials);
 
@@ -127,6 +127,7 @@ public class RewardVideoAd : FenvaDex.Union.Singeton<RewardVideoAd>, FenvaDex.Un
             return;
         }
         isSuccess = false;
+        showType = AdsShowType.失败;
 
         List<EventVerificationDetail> EventVerificationDetails = new List<EventVerificationDetail>();
         EventVerificationDetails.Add(new EventVerificationDetail("ad_type", ad_type, true));
@@ -197,6 +198,7 @@ public class RewardVideoAd : FenvaDex.Union.Singeton<RewardVideoAd>, FenvaDex.Un
                     return;
                 }
                 isSuccess = false;
+                showType = AdsShowType.失败;
                 _mediationRewardVideoAd.showRewardVideoAd();
                 break;
         }
@@ -245,6 +247,8 @@ public class RewardVideoAd : FenvaDex.Union.Singeton<RewardVideoAd>, FenvaDex.Un
             isLoadingAd = false;
             SDKManager.SDKLog("聚合激励视频加载成功");
             _mediationRewardVideoAd = rewardVideoAd;
+            // Registered on load too, so a show before the cache still gets its close.
+            RegisterRewardVideoAdInteractionListener();
             var list = new List<EventVerificationDetail>();
             list.Add(new EventVerificationDetail("ad_type", ad_type, true));
             list.Add(new EventVerificationDetail("rit_id", "REWARD_VIDEO_VERTICAL_AD_ID", true));
@@ -258,8 +262,6 @@ public class RewardVideoAd : FenvaDex.Union.Singeton<RewardVideoAd>, FenvaDex.Un
             isLoadingAd = false;
             SDKManager.SDKLog("聚合激励视频加载广告后，缓存成功");
             _mediationRewardVideoAd = rewardVideoAd;
-            // Interaction listeners are attached only on the cached event, not on the load event.
-            // Until caching fires, show, close and reward events have no handler from this class.
             RegisterRewardVideoAdInteractionListener();
         };
         LGMediationRewardVideoAdDTO legsngMediationAdDto = new LGMediationRewardVideoAdDTO();

@@ -11,9 +11,9 @@ public class Test : MonoBehaviour
     void Update()
     {
 
-        // A new random spin is applied every frame, scaled by the fixed step rather than the frame
-        // time, so the speed does not follow the frame rate.
+        // A new random spin is applied every frame, scaled by the frame time, so the speed does
+        // not follow the frame rate.
         transform.Rotate(new Vector3(Random.Range(0,1000), Random.Range(0, 1000), 
-            Random.Range(0, 1000)) * Time.fixedDeltaTime);
+            Random.Range(0, 1000)) * Time.deltaTime);
     }
 }

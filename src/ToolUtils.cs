@@ -122,11 +122,11 @@ public class ToolUtils
     }
 
     /// <summary>
-    /// int.Parse throws on a key cleared by ClearArray, since "" is not a number.
+    /// A key cleared by ClearArray holds "", no number, so it reads as never written.
     /// </summary>
     private static int[] GetIntArray(string key, char separator)
     {
-        if (PlayerPrefs.HasKey(key))
+        if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetString(key) != "")
         {
             string stringValue = PlayerPrefs.GetString(key);
             string[] sArray = stringValue.Split(separator);
@@ -146,11 +146,12 @@ public class ToolUtils
     }
 
     /// <summary>
-    /// A stored array always wins over the defaults, even if its length differs from defaultSize.
+    /// A stored array always wins over the defaults, even if its length differs from defaultSize;
+    /// a key cleared by ClearArray gives the defaults.
     /// </summary>
     private static int[] GetIntArray(string key, char separator, int defaultValue, int defaultSize)
     {
-        if (PlayerPrefs.HasKey(key))
+        if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetString(key) != "")
         {
             string stringValue = PlayerPrefs.GetString(key);
             string[] sArray = stringValue.Split(separator);

@@ -20,20 +20,35 @@ public class CallerJobTests
         Assert.Equal((0, 1), (success, fail));
 
         Play.run("wait 0.1");
+        // A show with no ad loaded fails and reloads, with no wait after it.
+        Singeton<FullScreenVideoAd>.Instance.ReleaseAdObject();
+        SDKManager.Instance.ShowFullVideoAds(() => success++, "pos", "type", () => fail++);
+        Play.run("wait 0.1");
         Assert.True(SDKManager.Instance.canShowFullVideoAds);
         int from = Play.mark;
         SDKManager.Instance.ShowFullVideoAds(() => success++, "pos", "type", () => fail++);
         Play.run("wait 0.1");
-        Assert.Equal((1, 1), (success, fail));
+        Assert.Equal((1, 2), (success, fail));
         Assert.Contains("ohayoo_game_full_show_end {\"ad_type\":\"全屏视频广告\",\"rit_id\":\"<ANDROID_FULL_AD_ID>\",\"ad_position\":\"pos\",\"ad_position_type\":\"type\",\"result\":\"成功\"}", Play.log(from));
         Assert.Contains("ohayoo_game_full_request", Play.log(from).Substring(Play.log(from).IndexOf("full_show_end")));
         Assert.False(SDKManager.Instance.canShowFullVideoAds);
 
         SDKManager.Instance.ShowFullVideoAds(() => success++, "pos", "type", () => fail++);
-        Assert.Equal((1, 2), (success, fail));
+        Assert.Equal((1, 3), (success, fail));
         SDKManager.Instance.ShowFullVideoAds(() => success++, "pos", "type", () => fail++, true);
         Play.run("wait 0.1");
-        Assert.Equal((2, 2), (success, fail));
+        Assert.Equal((2, 3), (success, fail));
+
+        // The first show of a session, after the load and before the cache, still ends.
+        Singeton<FullScreenVideoAd>.Instance.ReleaseAdObject();
+        AbsMediationFullScreenVideoAd.MediationFullScreenVideoAd_OnVideoComplete_Interaction = null;
+        AbsMediationFullScreenVideoAd.MediationFullScreenVideoAd_OnFullVideoAdClosed_Interaction = null;
+        Singeton<FullScreenVideoAd>.Instance.LoadFullVideoAds();
+        AbsMediationAdService.Mediation_FullScreenVideoAd_OnFullScreenVideoAdCached = null;
+        Play.run("wait 0.1");
+        SDKManager.Instance.ShowFullVideoAds(() => success++, "pos", "type", () => fail++, true);
+        Play.run("wait 0.1");
+        Assert.Equal((3, 3), (success, fail));
     }
 
     [Fact]
@@ -66,9 +81,19 @@ public class CallerJobTests
             Assert.Contains("\"result\":\"" + result + "\"", Play.log(from));
         }
         Assert.Equal(4, fail);
+
+        // The first show of a session, after the load and before the cache, still ends.
+        AbsMediationRewardVideoAd.MediationRewardAd_OnRewardVerify_Interaction = null;
+        AbsMediationRewardVideoAd.MediationRewardAd_OnRewardedAdClosed_Interaction = null;
+        Singeton<RewardVideoAd>.Instance.LoadRewardVideoAds();
+        AbsMediationAdService.Mediation_RewardVideoAd_OnRewardVideoAdCached = null;
+        Play.run("wait 0.1");
+        SDKManager.Instance.ShowRewardVideoAds(() => success++, "pos", "type", () => fail++);
+        Play.run("wait 0.1");
+        Assert.Equal((1, 4), (success, fail));
         G.freeAll = true;
         SDKManager.Instance.ShowRewardVideoAds(() => success++, "pos", "type", () => fail++);
-        Assert.Equal(1, success);
+        Assert.Equal(2, success);
     }
 
     [Fact]
@@ -246,6 +271,10 @@ public class CallerJobTests
         role.PlayAnim("5", () => done++, true);
         Play.run("wait 2.1");
         Assert.Equal(1, done);
+        role.PlayAnim("6", () => done += 10);
+        role.PlayAnim("7", () => done += 100);
+        Play.run("wait 1.1");
+        Assert.Equal(101, done);
         role.StopAnim(0.5f);
         Play.run("wait 0.6");
         Assert.Null(Play.anim("ballRole"));

@@ -148,10 +148,12 @@ public class PlayerJobTests
     public void HomeAndRefresh_ResetBallAndPaddle_BackToTheMenu()
     {
         Play.start();
-        Play.run("click start", "touch began 540 960", "touch moved 828 960", "click refresh");
+        Play.run("click start", "hit colliderGold", "touch began 540 960", "touch moved 828 960", "click refresh");
 
         Assert.Equal(0, Play.find("board").transform.localPosition.x);
-        Assert.Equal(0, Game.instance.m_Ball.GetComponent<Rigidbody2D>().velocity.y);
+        Assert.Equal(-3, Game.instance.m_Ball.transform.localPosition.y);
+        Assert.True(Game.instance.m_Ball.GetComponent<Rigidbody2D>().velocity.y > 0);
+        Assert.Equal(3, Game.instance.getRemainColliderEle());
         Assert.Equal("重新开始", Play.text("text"));
         Play.run("click home");
         Assert.True(Play.find("start").activeInHierarchy);
@@ -175,6 +177,13 @@ public class PlayerJobTests
         Assert.Null(Play.find("levelGain"));
         Assert.Null(Play.find("signGain"));
         Assert.True(Play.find("finish").activeSelf);
+
+        // A row once claimable and then not hides its button and keeps its count shown.
+        var row = Play.find("signPage").GetComponentsInChildren<Model_TaskItem>()[1];
+        row.updateState(MenuGlobal.GainRewardState.GRS_AbleGain);
+        row.updateState(MenuGlobal.GainRewardState.GRS_UnGain);
+        Assert.False(row.gainBtn.gameObject.activeSelf);
+        Assert.True(row.mRewardNumText.gameObject.activeInHierarchy);
     }
 
     [Fact]

@@ -127,6 +127,11 @@ public class RuleTests
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<TaskPanel>());
         Play.run("click close", "wait 0.6");
         Assert.False(cover.activeSelf);
+
+        // A panel shown while the cover still fades out keeps it.
+        Play.run("click skin", "wait 0.3", "click close", "click skin", "wait 0.6");
+        Assert.True(cover.activeSelf);
+        Assert.Equal(1, cover.GetComponent<UnityEngine.UI.Image>().color.a, 3);
     }
 
     [Fact]
@@ -151,7 +156,8 @@ public class RuleTests
         Assert.Equal(new[] { "x" }, ToolUtils.GetStringArray("a"));
         ToolUtils.ClearArray("a");
         Assert.Equal(new[] { "" }, ToolUtils.GetStringArray("a"));
-        Assert.Throws<FormatException>(() => ToolUtils.GetIntArray("a"));
+        Assert.Empty(ToolUtils.GetIntArray("a"));
+        Assert.Equal(new[] { 7, 7 }, ToolUtils.GetIntArray("a", 7, 2));
         Assert.Empty(ToolUtils.GetIntArray("never written"));
 
         Assert.Equal("999", ToolUtils.formatBigIntger(999));

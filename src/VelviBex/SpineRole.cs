@@ -18,6 +18,7 @@ namespace VelviBex
         }
         
         string m_CurAnimName = "";
+        AnimationState.TrackEntryDelegate m_Listen;
 
         public void PlayAnim(string animName,UnityAction func=null,bool loop = false)
         {
@@ -27,6 +28,8 @@ namespace VelviBex
             skeletonAnimation.AnimationState.SetAnimation(0, animName, loop);
             if (func != null)
             {
+                // A new callback replaces that of an earlier play that has not completed.
+                skeletonAnimation.AnimationState.Complete -= m_Listen;
                 // Declared before assignment so the lambda can unsubscribe itself. The callback
                 // therefore runs once, on the first Complete after this call, even for a looping
                 // animation.
@@ -39,6 +42,7 @@ namespace VelviBex
                 };
 
                 skeletonAnimation.AnimationState.Complete += listen;
+                m_Listen = listen;
             }
         }
 

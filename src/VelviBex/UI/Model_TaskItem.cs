@@ -69,13 +69,19 @@ namespace VelviBex.UI
                 mFinishFlag.SetActive(false);
                 mRewardObject.SetActive(true);
                 // Only the claimable state shows the claim button. It also moves the count's
-                // parent node under the button, so the count appears on it.
+                // parent node under the button, so the count appears on it; any other state hides
+                // the button and puts the node back under the reward.
                 if (mRewardState == MenuGlobal.GainRewardState.GRS_AbleGain)
                 {
                     //标记状态为领取奖励
                     gainBtn.gameObject.SetActive(true);
                     //修改数量父节点
                     mRewardNumText.transform.parent.SetParent(gainBtn.gameObject.transform);
+                }
+                else
+                {
+                    gainBtn.gameObject.SetActive(false);
+                    mRewardNumText.transform.parent.SetParent(mRewardObject.transform);
                 }
             }
         }
