@@ -51,11 +51,13 @@ public class Game : MonoBehaviour
 
 	/// <summary>
 	/// initData runs first, so the ball and board reset even when targets are kept. With reLoad,
-	/// each target is restored before it goes back to the pool, which stops its tweens first.
+	/// each target is restored before it goes back to the pool, which stops its tweens first, and
+	/// their count is cleared with them.
 	/// </summary>
 	public void clearData(bool reLoad){
         initData();
         if(reLoad){
+            _gameRemainColliderEle = 0;
             Model_ColliderElePart[] components = containerLayer.GetComponentsInChildren<Model_ColliderElePart>();
             for (int i = 0; i < components.Length; i++)
             {
@@ -72,7 +74,6 @@ public class Game : MonoBehaviour
         _gameIsOver = false;
         gameIsPause = false;
         isWin = false;
-        _gameRemainColliderEle = 0;
 
         m_Ball.restore();
         m_ContralBoard.restore();
@@ -158,10 +159,8 @@ public class Game : MonoBehaviour
     public void refresh(){
         int childCountBefore = containerLayer.transform.childCount;
         long current = G.GetTimeStamp(false);
-        // The targets stay, so their count is kept, and the reset ball is launched again.
-        int remainColliderEle = _gameRemainColliderEle;
         clearData(false);
-        _gameRemainColliderEle = remainColliderEle;
+        // The targets and their count stay; the reset ball is launched again.
         m_Ball.play();
         Debug.Log("refresh"+containerLayer.transform.childCount+"  total:"+(G.GetTimeStamp(false)-current)+"              curTime:"+current);
 		UI_TIP.Show("重新开始",1.5f);
