@@ -105,6 +105,8 @@ public class FullScreenVideoAd : Singeton<FullScreenVideoAd>, IFunctionDispatche
                 }
                 else
                 {
+                    isSuccess = false;
+                    showType = AdsShowType.失败;
                     _mediationFullScreenVideoAd.showFullScreenVideoAd();
                 }
 

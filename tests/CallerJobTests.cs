@@ -49,6 +49,12 @@ public class CallerJobTests
         SDKManager.Instance.ShowFullVideoAds(() => success++, "pos", "type", () => fail++, true);
         Play.run("wait 0.1");
         Assert.Equal((3, 3), (success, fail));
+
+        // A debug show closed before the end fails, whatever the last show gave.
+        AbsMediationFullScreenVideoAd.MediationFullScreenVideoAd_OnVideoComplete_Interaction = null;
+        Singeton<FullScreenVideoAd>.Instance.FunctionDispatch("show_full_screen_ad");
+        Play.run("wait 0.1");
+        Assert.Equal((3, 4), (success, fail));
     }
 
     [Fact]
